@@ -1,0 +1,20 @@
+using UnityEngine;
+
+
+public class ArtRewardButton : MonoBehaviour {
+    public GameObject rewardPanel;
+    // Use this for initialization
+    void Start () {     
+        // A stored 1 means an advert already unlocked this item, so the button is removed.
+        if (PlayerPrefs.GetInt(gameObject.transform.name, 0) == 1)
+        { Destroy(gameObject); }
+    }
+	
+    public void CreateTheRewardPanel()
+    {
+        var rallyPanel = Instantiate(rewardPanel,Vector3.zero,Quaternion.identity,transform.parent);       
+        rallyPanel.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        rallyPanel.SetActive(true);
+        ArtRewardBanner.currentRewardButton = gameObject;
+    }
+}
