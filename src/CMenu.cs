@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 /// 2. Subscription on event.
 /// 3. Call event.
 /// </summary>
-public class CMenu
+public class CMenu : IMenuManager
 {
     private Action<string> messageOutput;
     private Dictionary<string, BDData> dicEvents;
@@ -67,7 +67,7 @@ public class CMenu
     /// Метод регистрации глобального игрового события
     /// </summary>
     /// <param name="eventName"></param>
-    public void RegisterEvent(string eventName, Object registrator)
+    public void RegistrateEvent(string eventName, Object registrator)
     {
         if (!dicEvents.ContainsKey(eventName))
         {
@@ -86,7 +86,7 @@ public class CMenu
     public void SubscribeOnEvent(string eventName, UnityAction action, Object subscriber)
     {
         if (!dicEvents.ContainsKey(eventName))
-            RegisterEvent(eventName, subscriber);
+            RegistrateEvent(eventName, subscriber);
 
         dicEvents[eventName].AddListener(action);
         dicEvents[eventName].AddSubscriber(subscriber + ": " + action.Method.ReflectedType + "." + action.Method.Name + "()");

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DockStation;
-using Generics;
 
 public class MADProvider : MGame
 {

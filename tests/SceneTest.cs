@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from the stand-in's reset and the game's statics as a fresh start has them,
+/// in a working folder of its own for PreBuildConfig's file, and reads what the program prints.
+/// </summary>
+public abstract class SceneTest : IDisposable
+{
+    public static readonly string[] AdPermissions =
+    {
+        "ACCESS_NETWORK_STATE", "ACCESS_WIFI_STATE", "READ_PHONE_STATE", "INTERNET",
+        "WRITE_EXTERNAL_STORAGE", "ACCESS_COARSE_LOCATION", "ACCESS_FINE_LOCATION"
+    };
+
+    static SceneTest()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(folder, "Assets", "Resources Static", "prefs"));
+        File.WriteAllText(Path.Combine(folder, "Assets", "Resources Static", "prefs", "prebuild-config.json"), "{}");
+        Directory.SetCurrentDirectory(folder);
+    }
+
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter output = new StringWriter();
+    readonly CommandRunner runner = new CommandRunner();
+
+    protected SceneTest()
+    {
+        Engine.Reset();
+        a_ConfBasicFunction.sensetivityFactor = 0f;
+        A_RemoteSettingsController.currentBundle = "0";
+        Console.SetOut(output);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+    }
+
+    /// <summary>
+    /// Builds and plays the scene; with ads, the seven permissions are granted first.
+    /// </summary>
+    protected string StartGame(bool ads = true)
+    {
+        if (ads)
+            Run(AdPermissions.Select(p => "grant android.permission." + p).ToArray());
+        GameScene.Build();
+        return Run("wait 0.1");
+    }
+
+    /// <summary>
+    /// Runs the commands and returns what they printed.
+    /// </summary>
+    protected string Run(params string[] commands)
+    {
+        int start = output.GetStringBuilder().Length;
+        foreach (var command in commands)
+            runner.Execute(command);
+        return output.ToString().Substring(start);
+    }
+
+    protected string Show(string name)
+    {
+        return Run("show " + name);
+    }
+
+    protected static void NoErrors()
+    {
+        Assert.DoesNotContain(Debug.Entries, e => e.Key == LogType.Error);
+    }
+}
