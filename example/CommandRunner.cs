@@ -64,6 +64,9 @@ public class CommandRunner
                 case "deny":
                     AGPermissions.Denying.Add(rest);
                     break;
+                case "device":
+                    AndroidJavaObject.DeviceId = rest;
+                    break;
                 case "install":
                     AndroidJavaObject.InstalledPackages.Add(rest);
                     break;
@@ -93,9 +96,13 @@ public class CommandRunner
                     break;
             }
         }
+        catch (CommandException e)
+        {
+            Console.WriteLine(e.Message);
+        }
         catch (Exception e)
         {
-            Debug.LogError(e.GetType().Name + ": " + e.Message);
+            Debug.LogError((e.InnerException ?? e).GetType().Name + ": " + (e.InnerException ?? e).Message);
         }
         return true;
     }
@@ -110,7 +117,7 @@ public class CommandRunner
         if (found != null && names.Length > 1)
             found = found.transform.Find(names[1])?.gameObject;
         if (found == null)
-            throw new ArgumentException("no object " + path);
+            throw new CommandException("no object " + path);
         return found;
     }
 
@@ -145,8 +152,10 @@ public class CommandRunner
             method.Invoke(component, arguments);
             return;
         }
-        throw new ArgumentException(go.name + " has no method " + methodName);
+        throw new CommandException(go.name + " has no method " + methodName);
     }
+
+    const string DefaultLayout = "anchors (0.00, 0.00)-(1.00, 1.00) position (0.00, 0.00, 0.00) scale (1.00, 1.00, 1.00)";
 
     static string F(float value)
     {
@@ -164,7 +173,9 @@ public class CommandRunner
             switch (component)
             {
                 case RectTransform rect:
-                    parts.Add("anchors " + rect.anchorMin + "-" + rect.anchorMax + " position " + rect.localPosition + " scale " + rect.localScale);
+                    var layout = "anchors " + rect.anchorMin + "-" + rect.anchorMax + " position " + rect.localPosition + " scale " + rect.localScale;
+                    if (layout != DefaultLayout)
+                        parts.Add(layout);
                     break;
                 case Text text:
                     parts.Add("text \"" + text.text + "\" alpha " + F(text.color.a));
@@ -218,5 +229,15 @@ public class CommandRunner
             }
         }
         Console.WriteLine("[show] " + go.name + ": " + string.Join("; ", parts));
+    }
+}
+
+/// <summary>
+/// A command that names nothing there: told to the player, not logged.
+/// </summary>
+public class CommandException : Exception
+{
+    public CommandException(string message) : base(message)
+    {
     }
 }

@@ -339,7 +339,7 @@ namespace UnityEngine
             {
                 foreach (var field in t.GetFields(Declared))
                 {
-                    if (field.IsInitOnly || field.IsNotSerialized)
+                    if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0)
                         continue;
                     if (field.IsPublic || field.IsDefined(typeof(SerializeField), true) || t.Assembly == typeof(Engine).Assembly)
                         yield return field;
@@ -349,7 +349,7 @@ namespace UnityEngine
 
         static bool IsSerializableClass(Type type)
         {
-            return type.IsClass && type.IsSerializable && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type);
+            return type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type);
         }
 
         /// <summary>
