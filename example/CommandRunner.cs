@@ -64,6 +64,9 @@ public class CommandRunner
                 case "deny":
                     AGPermissions.Denying.Add(rest);
                     break;
+                case "noflashlight":
+                    AGFlashLight.Present = false;
+                    break;
                 case "device":
                     AndroidJavaObject.DeviceId = rest;
                     break;

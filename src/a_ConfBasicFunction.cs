@@ -57,7 +57,7 @@ public class a_ConfBasicFunction : MonoBehaviour
         if (CheckFlashlightPermissions() == false || AGFlashLight.HasFlashlight() == false)
         {
             // The permission request is only made when the player tries to turn the flashlight on.
-            // Its callback sets the switcher to 1 if nothing was denied.
+            // Its callback sets the switcher to 1 if nothing was denied and there is a flashlight.
             if (flashlight.GetComponent<a_Switcher>().variable != 0)
             {
                 flashlight.GetComponent<a_Switcher>().variable = 0;
@@ -141,7 +141,7 @@ public class a_ConfBasicFunction : MonoBehaviour
 
     /// <summary>
     /// Any single denial turns the flashlight off. It is set on only when every requested
-    /// permission came back not denied.
+    /// permission came back not denied and the device has a flashlight.
     /// </summary>
     void FlashlightPermissionCallBack(AGPermissions.PermissionRequestResult[] data)
     {
@@ -155,7 +155,7 @@ public class a_ConfBasicFunction : MonoBehaviour
             }
         }
 
-        flashlight.GetComponent<a_Switcher>().variable = 1;
+        flashlight.GetComponent<a_Switcher>().variable = AGFlashLight.HasFlashlight() ? 1 : 0;
         RecalculateSwitcher(flashlight, flashlightVariables);
     }
 
