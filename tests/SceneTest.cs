@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +69,39 @@ public abstract class SceneTest : IDisposable
     protected string Show(string name)
     {
         return Run("show " + name);
+    }
+
+    /// <summary>
+    /// A component of the scene's object by that name or path, active objects first.
+    /// </summary>
+    protected static T Get<T>(string path)
+    {
+        var names = path.Split(new[] { '/' }, 2);
+        return Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == names[0])
+            .OrderByDescending(g => g.activeInHierarchy)
+            .Select(g => names.Length > 1 ? g.transform.Find(names[1]).gameObject : g)
+            .Select(g => g.GetComponent<T>()).First(c => c != null);
+    }
+
+    protected static bool Exists(string name)
+    {
+        return Resources.FindObjectsOfTypeAll<GameObject>().Any(g => g.name == name);
+    }
+
+    /// <summary>
+    /// Sets a private serialized field, as the inspector would.
+    /// </summary>
+    protected static void SetField(object target, string field, object value)
+    {
+        var type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
+            type = type.BaseType;
+        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    protected static int Count(string text, string part)
+    {
+        return (text.Length - text.Replace(part, string.Empty).Length) / part.Length;
     }
 
     protected static void NoErrors()
