@@ -60,9 +60,20 @@ public abstract class SceneTest : IDisposable
     /// </summary>
     protected string Run(params string[] commands)
     {
+        return Capture(() =>
+        {
+            foreach (var command in commands)
+                runner.Execute(command);
+        });
+    }
+
+    /// <summary>
+    /// What the action printed.
+    /// </summary>
+    protected string Capture(Action action)
+    {
         int start = output.GetStringBuilder().Length;
-        foreach (var command in commands)
-            runner.Execute(command);
+        action();
         return output.ToString().Substring(start);
     }
 
