@@ -32,11 +32,6 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroys = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        public static long FrameCount
-        {
-            get { return frame; }
-        }
-
         internal static double Now
         {
             get { return frame * (double)DeltaTime; }

@@ -319,16 +319,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public void SetParent(Transform newParent)
         {
             bool was = gameObject.activeInHierarchy;
