@@ -67,7 +67,7 @@ public static class RFX4_ColorHelper
 		return new HSBColor(h, max > 0f ? delta / max : 0f, max, color.a);
 	}
 
-	public static Color HSVToColor(HSBColor hsbColor)
+	static Color HSVToColor(HSBColor hsbColor)
 	{
 		float h = (hsbColor.H - (float)System.Math.Floor(hsbColor.H)) * 6f;
 		int sector = (int)h % 6;

@@ -119,7 +119,7 @@ namespace UnityEngine
         /// <summary>
         /// For the stand-ins: runs the action on a later frame, after the delay.
         /// </summary>
-        public static void CallLater(Action action, float delay = 0f)
+        internal static void CallLater(Action action, float delay = 0f)
         {
             scheduled.Add(new Scheduled { action = action, due = Now + delay, frame = frame });
         }
