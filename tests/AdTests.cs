@@ -68,7 +68,7 @@ public class AdTests : SceneTest
     [Fact]
     public void Ads_UnityNotReady_RewardedFallsBackToAdMob()
     {
-        Run(Array.ConvertAll(AdPermissions, p => "grant android.permission." + p));
+        GrantAdPermissions();
         GameScene.Build();
         Run("wait 0.02");
         bool rewarded = false;
@@ -105,8 +105,8 @@ public class AdTests : SceneTest
     {
         StartGame();
         var ads = Get<MAdController>("AdSystem");
-        SetField(ads, "priorityAdMob", admob);
-        SetField(ads, "priorityUnityAD", unity);
+        GameScene.Set(ads, "priorityAdMob", admob);
+        GameScene.Set(ads, "priorityUnityAD", unity);
 
         for (int i = 0; i < 5; i++)
         {
@@ -137,7 +137,7 @@ public class AdTests : SceneTest
     public void Ads_RepeatTimer_ShowsAnAdEveryShowAdTimeSeconds()
     {
         StartGame();
-        SetField(Get<MAdController>("AdSystem"), "showAdTime", 5f);
+        GameScene.Set(Get<MAdController>("AdSystem"), "showAdTime", 5f);
         Assert.DoesNotMatch(AnyInterstitial, Run("wait 6"));
 
         Ads.ShowInterstitial("unity");

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +12,7 @@ using Xunit;
 /// </summary>
 public abstract class SceneTest : IDisposable
 {
-    public static readonly string[] AdPermissions =
+    static readonly string[] AdPermissions =
     {
         "ACCESS_NETWORK_STATE", "ACCESS_WIFI_STATE", "READ_PHONE_STATE", "INTERNET",
         "WRITE_EXTERNAL_STORAGE", "ACCESS_COARSE_LOCATION", "ACCESS_FINE_LOCATION"
@@ -50,9 +49,14 @@ public abstract class SceneTest : IDisposable
     protected string StartGame(bool ads = true)
     {
         if (ads)
-            Run(AdPermissions.Select(p => "grant android.permission." + p).ToArray());
+            GrantAdPermissions();
         GameScene.Build();
         return Run("wait 0.1");
+    }
+
+    protected void GrantAdPermissions()
+    {
+        Run(AdPermissions.Select(p => "grant android.permission." + p).ToArray());
     }
 
     /// <summary>
@@ -97,17 +101,6 @@ public abstract class SceneTest : IDisposable
     protected static bool Exists(string name)
     {
         return Resources.FindObjectsOfTypeAll<GameObject>().Any(g => g.name == name);
-    }
-
-    /// <summary>
-    /// Sets a private serialized field, as the inspector would.
-    /// </summary>
-    protected static void SetField(object target, string field, object value)
-    {
-        var type = target.GetType();
-        while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
-            type = type.BaseType;
-        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     protected static int Count(string text, string part)
