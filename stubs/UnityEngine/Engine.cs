@@ -18,7 +18,6 @@ namespace UnityEngine
         class Scheduled
         {
             public MonoBehaviour owner;
-            public string methodName;
             public Action action;
             public double due;
             public long frame;
@@ -99,10 +98,7 @@ namespace UnityEngine
                 if (item.frame >= frame || Now + Epsilon < item.due)
                     continue;
                 scheduled.Remove(item);
-                if (item.action != null)
-                    Guard(item.action, null);
-                else if (!item.owner.destroyed)
-                    Guard(() => FindMethod(item.owner.GetType(), item.methodName).Invoke(item.owner, null), item.owner);
+                Guard(item.action, item.owner);
             }
             foreach (var coroutine in coroutines.ToList())
             {
@@ -117,21 +113,25 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// For the stand-ins: runs the action on a later frame, after the delay.
+        /// For the stand-ins: runs the action on a later frame.
         /// </summary>
-        internal static void CallLater(Action action, float delay = 0f)
+        internal static void CallLater(Action action)
         {
-            scheduled.Add(new Scheduled { action = action, due = Now + delay, frame = frame });
+            scheduled.Add(new Scheduled { action = action, due = Now, frame = frame });
         }
 
+        /// <summary>
+        /// Calls the owner's parameterless method after the time; a destroyed owner's calls are dropped.
+        /// </summary>
         internal static void Invoke(MonoBehaviour owner, string methodName, float time)
         {
-            if (FindMethod(owner.GetType(), methodName) == null)
+            var method = FindMethod(owner.GetType(), methodName);
+            if (method == null)
             {
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.", owner);
                 return;
             }
-            scheduled.Add(new Scheduled { owner = owner, methodName = methodName, due = Now + time, frame = frame });
+            scheduled.Add(new Scheduled { owner = owner, action = () => method.Invoke(owner, null), due = Now + time, frame = frame });
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, System.Collections.IEnumerator routine, string methodName)
