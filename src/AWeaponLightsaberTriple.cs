@@ -180,6 +180,7 @@ public class AWeaponLightsaberTriple : MonoBehaviour {
         a_LoopSource.Stop();
         a_Source.PlayOneShot(sndOff);
         GetComponent<AWeaponController>().IsActive = false;
+        Camera.main.GetComponent<a_ConfBasicFunction>().FlashlightDisable(0.25f);
     }
 
     public void WeaponButton() {

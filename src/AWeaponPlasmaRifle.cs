@@ -28,6 +28,10 @@ public class AWeaponPlasmaRifle : MonoBehaviour {
 
     public bool auto;
 
+    void OnEnable() {
+        AWeaponController.CurrentWeapon = gameObject;
+    }
+
     // We want to fire when the button is down over some time
     public IEnumerator FireAuto() {
         GetComponent<AudioSource>().loop = true;

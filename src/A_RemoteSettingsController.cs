@@ -116,7 +116,7 @@ public class A_RemoteSettingsController : MonoBehaviour
         {
             Off();
         }    // Выключить игру (вообще убираем кнопотки, 
-        if (RemoteSettings.GetBool("ShowAdmobBanner", false) == true && FindObjectOfType<MADProvider>().adManager != null && bannerWasShown == false)
+        if (RemoteSettings.GetBool("ShowAdmobBanner", false) == true && FindObjectOfType<MADProvider>() != null && FindObjectOfType<MADProvider>().adManager != null && bannerWasShown == false)
         {
             Invoke("ShowBanner",3f);
             bannerWasShown = true;

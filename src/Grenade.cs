@@ -106,6 +106,7 @@ public class Grenade : MonoBehaviour
 	public void Stop ()
 	{
 		StopAllCoroutines ();
+		CancelInvoke ("Bang");
 		aSource.Stop ();
 		if (startSound != null) {
 			aSource.PlayOneShot (startSound);

@@ -34,9 +34,9 @@ public class SwipingObject : MonoBehaviour {
         if (time <= timeCome)
             rect.localPosition = Vector2.Lerp(pointFrom.localPosition, pointShow0.localPosition, speedDecrease.Evaluate(Mathf.Clamp01(time / timeCome)));
         else if (time <= timeCome + timeShow)
-            rect.localPosition = Vector2.Lerp(pointShow0.localPosition, pointShow1.localPosition, time / (timeCome + timeShow));
+            rect.localPosition = Vector2.Lerp(pointShow0.localPosition, pointShow1.localPosition, (time - timeCome) / timeShow);
         else if (time <= timeCome + timeShow + timeOut)
-            rect.localPosition = Vector2.Lerp(pointShow1.localPosition, pointAway.localPosition, speedIncrease.Evaluate(Mathf.Clamp01(time / (timeCome + timeShow + timeOut))));
+            rect.localPosition = Vector2.Lerp(pointShow1.localPosition, pointAway.localPosition, speedIncrease.Evaluate(Mathf.Clamp01((time - timeCome - timeShow) / timeOut)));
 
         // Removes itself once the summed durations pass, e.g. 0.5 + 2 + 0.5 gives 3 seconds.
         if (time > timeCome + timeShow + timeOut)

@@ -66,6 +66,7 @@ public class ToggleGroupBehavior : MonoBehaviour {
 
     private void SetValue(string value) {
         busy = true;
+        value_ = value;
         for (int i = 0; i < lstToggles.Count; ++i)
             lstToggles[i].isOn = lstValues[i] == value;
         busy = false;

@@ -43,6 +43,8 @@ public class a_ConfBasicFunction : MonoBehaviour
             flashlight.GetComponent<a_Switcher>().variable = 0;
             RecalculateSwitcher(flashlight, flashlightVariables);
         }
+        // The background sprite and the sensitivity factor follow the options from the first frame.
+        RecalculateAll();
 	}
 	
     public void RecalculateAll()
@@ -256,7 +258,7 @@ public class a_ConfBasicFunction : MonoBehaviour
 
 
     /// <summary>
-    /// Shared by all instances and set only in RecalculateAll.
+    /// Shared by all instances and set in RecalculateAll, at start and on every step.
     /// </summary>
     public static float sensetivityFactor;
 

@@ -50,7 +50,7 @@ public class RemoteTests : SceneTest
     {
         StartGame(false);
 
-        Run("remote Off true", "wait 1");
+        Run("remote ShowAdmobBanner true", "wait 2", "remote Off true", "wait 1");
         Assert.Equal(0f, Get<Transform>("RemoteSettings").localScale.x);
         Assert.False(Get<Transform>("SmallSaber").gameObject.activeSelf);
 

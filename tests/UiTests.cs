@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,6 +17,7 @@ public class UiTests : SceneTest
         var toggles = Get<ToggleGroupBehavior>("Toggles");
         Assert.Equal(string.Empty, Capture(() => toggles.value = "Easy"));
         Assert.True(Get<Toggle>("ToggleEasy").isOn);
+        Assert.Equal("Easy", toggles.value);
         Assert.False(Get<Toggle>("ToggleHard").isOn);
     }
 
@@ -51,14 +53,21 @@ public class UiTests : SceneTest
         StartGame(false);
         var text = Get<Text>("FlowingText");
         var swipe = Get<RectTransform>("Swiping");
+        var xs = new List<float>();
+        for (int i = 0; i < 145; i++)
+        {
+            xs.Add(swipe.localPosition.x);
+            Run("wait 0.02");
+            if (i == 10)
+                Assert.InRange(text.rectTransform.localPosition.y, 0.1f, 10f);
+        }
 
-        Run("wait 0.3");
-        Assert.InRange(swipe.localPosition.x, -300f, -21f);
-        Assert.InRange(text.rectTransform.localPosition.y, 0.1f, 10f);
-        Run("wait 1");
-        Assert.InRange(swipe.localPosition.x, -20f, 20f);
-        Run("wait 1.3");
-        Assert.InRange(swipe.localPosition.x, 21f, 300f);
+        // Each phase starts where the last one ended: a slow drift from -20 to 20 over 2 s, fast
+        // moves of 280 over 0.5 s either side of it.
+        Assert.Contains(xs, x => x > -20f && x < -19f);
+        Assert.Contains(xs, x => x > 20f && x < 35f);
+        for (int i = 1; i < xs.Count; i++)
+            Assert.InRange(xs[i] - xs[i - 1], 0f, xs[i - 1] >= -20f && xs[i] <= 20f ? 0.5f : 12f);
         Assert.InRange(text.color.a, 0.01f, 0.99f);
         Run("wait 0.4");
         Assert.False(Exists("Swiping"));

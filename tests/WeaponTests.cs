@@ -24,12 +24,13 @@ public class WeaponTests : SceneTest
     public void MenuButton_TurnsObjectsOffAndOn_SwitchesTheWeaponOff_ShowsAnInterstitial()
     {
         StartGame();
+        Run("click WeaponLeft", "click WeaponLeft", "click WeaponLeft", "wait 0.1");
 
         var output = Run("click BackButton", "wait 0.1");
 
         Assert.True(Get<Transform>("Menu").gameObject.activeInHierarchy);
         Assert.False(Get<Transform>("Weapons").gameObject.activeInHierarchy);
-        Assert.False(Get<Transform>("Lightsaber(Clone)").gameObject.activeSelf);
+        Assert.False(Get<Transform>("PlasmaRifle(Clone)").gameObject.activeSelf);
         Assert.Matches(@"\[admob\] show interstitial|\[unityads\] show video", output);
     }
 
@@ -143,17 +144,20 @@ public class WeaponTests : SceneTest
     }
 
     [Fact]
-    public void TripleSaber_AutoOnLightsAllBlades_OffSaberPutsThemOut()
+    public void TripleSaber_AutoOnLightsAllBlades_OffSaberPutsThemOutWithTheTorch()
     {
+        PlayerPrefs.SetString("Flashlight", "On");
+        Run("grant android.permission.CAMERA", "grant android.permission.FLASHLIGHT");
         StartGame(false);
         Run("click WeaponRight", "click WeaponRight", "wait 0.1");
 
-        Run("call Triple(Clone) BtnWeaponAutoOn", "wait 1.5");
+        Assert.Contains("[device] flashlight on", Run("click PaletteLeftSwatch1", "wait 1.5"));
         Assert.Equal(1f, Get<Image>("Blade").fillAmount);
         Assert.Equal(1f, Get<Image>("SideRight").fillAmount);
 
-        var off = Run("call Triple(Clone) OffSaber", "wait 0.5");
+        var off = Run("click PaletteLeftColorize", "wait 0.5");
         Assert.Contains("Blade: stop triple-idle", off);
+        Assert.Contains("[device] flashlight off", off);
         Assert.Equal(0f, Get<Image>("SideRight").fillAmount);
         Assert.False(Get<AWeaponController>("Triple(Clone)").IsActive);
     }
@@ -267,11 +271,11 @@ public class WeaponTests : SceneTest
         StartGame(false);
         Run("click WeaponLeft", "wait 0.1");
 
-        var output = Run("down Grenade(Clone)", "up Grenade(Clone)", "wait 1", "down Grenade(Clone)", "wait 3");
+        var output = Run("down Grenade(Clone)", "up Grenade(Clone)", "wait 1", "down Grenade(Clone)");
 
         Assert.Contains("Grenade(Clone): stop grenade-alarm", output);
-        Assert.DoesNotContain("grenade-bang", output);
         Assert.False(Get<Grenade>("Grenade(Clone)").clockIsRunning);
         Assert.True(Get<Transform>("Grenade(Clone)/FrameOff").gameObject.activeSelf);
+        Assert.DoesNotContain("grenade-bang", Run("wait 0.5", "down Grenade(Clone)", "wait 3"));
     }
 }

@@ -18,6 +18,7 @@ namespace UnityEngine
         class Scheduled
         {
             public MonoBehaviour owner;
+            public string methodName;
             public Action action;
             public double due;
             public long frame;
@@ -131,7 +132,12 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.", owner);
                 return;
             }
-            scheduled.Add(new Scheduled { owner = owner, action = () => method.Invoke(owner, null), due = Now + time, frame = frame });
+            scheduled.Add(new Scheduled { owner = owner, methodName = methodName, action = () => method.Invoke(owner, null), due = Now + time, frame = frame });
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            scheduled.RemoveAll(s => s.owner == (object)owner && s.methodName == methodName);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, System.Collections.IEnumerator routine, string methodName)
