@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +13,7 @@ public class PlayerTests : SceneTest
         Assert.True(Get<Transform>("PaletteLeftPanel").gameObject.activeSelf);
         Assert.False(Get<Transform>("PaletteLeftColorize").gameObject.activeSelf);
 
-        var output = Run("call PaletteLeft btnChooseTheColor 2", "wait 1");
+        var output = Run("click PaletteLeftSwatch2", "wait 1");
 
         var swatch = Get<_2dxFX_HSV>("PaletteLeftSwatch2");
         foreach (var hsv in new[] { Get<_2dxFX_HSV>("Lightsaber(Clone)/Blade"), Get<_2dxFX_HSV>("PaletteLeftColorize/Image") })
@@ -45,20 +46,19 @@ public class PlayerTests : SceneTest
     [Fact]
     public void Experience_FillsTheBar_LevelsUp_IsSavedAndRestored_CheatAddsAHundred()
     {
-        PlayerPrefs.SetInt("Level", 4);
-        PlayerPrefs.SetFloat("Bar", 0.98f);
-        StartGame(false);
-        Assert.Equal("4", Get<Text>("LevelText").text);
+        var prefs = Path.GetTempFileName();
+        Play(prefs, "wait 0.1", "call Experience IncreaseXp 98", "click XpCheat", "wait 0.1");
+        Assert.Equal("101", Get<Text>("LevelText").text);
+
+        Play(prefs, "wait 0.02");
+        Assert.Equal("101", Get<Text>("LevelText").text);
         Assert.Equal(0.98f, Get<_2dxFX_EnergyBar>("XpBar").BarProgress);
 
         A_Experience.IncreaseXp(3);
         Run("wait 0.1");
-        Assert.Equal("5", Get<Text>("LevelText").text);
+        Assert.Equal("102", Get<Text>("LevelText").text);
         Assert.Equal(0f, PlayerPrefs.GetFloat("Bar", -1f));
-        Assert.Equal(5, PlayerPrefs.GetInt("Level"));
-
-        Run("click XpCheat", "wait 0.1");
-        Assert.Equal("105", Get<Text>("LevelText").text);
+        Assert.Equal(102, PlayerPrefs.GetInt("Level"));
     }
 
     [Theory]
@@ -89,19 +89,27 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void Settings_StepShowSaveAndRestore_BackgroundFollows()
+    public void Settings_StepShowSaveAndRestore_BackgroundAndFactorFollowFromTheFirstFrame()
     {
-        PlayerPrefs.SetString("Background", "Forest");
-        StartGame(false);
-        Assert.Equal("Forest", Get<a_Switcher>("Backgrounds").varText.text);
+        var prefs = Path.GetTempFileName();
+        var flashlightGrants = new[] { "grant android.permission.CAMERA", "grant android.permission.FLASHLIGHT" };
+        Play(prefs, flashlightGrants.Concat(new[] { "wait 0.02" }).ToArray());
         Assert.Equal("On", Get<a_Switcher>("Vibrate").varText.text);
+        Assert.Equal("bg-Space", Get<Image>("Background").sprite.name);
+        Assert.Equal(1f, a_ConfBasicFunction.sensetivityFactor);
 
-        Run("click Backgrounds/Right", "click Vibrate/Left");
-
+        Play(prefs, flashlightGrants.Concat(new[] { "wait 0.02", "click Backgrounds/Left", "click Vibrate/Left",
+            "click Sensitivity/Right", "click Sensitivity/Right", "click Flashlight/Right", "wait 0.1" }).ToArray());
         Assert.Equal("City", Get<a_Switcher>("Backgrounds").varText.text);
         Assert.Equal("bg-City", Get<Image>("Background").sprite.name);
-        Assert.Equal("City", PlayerPrefs.GetString("Background"));
-        Assert.Equal("Off", PlayerPrefs.GetString("Vibration"));
+
+        Play(prefs, flashlightGrants.Concat(new[] { "wait 0.02" }).ToArray());
+        Assert.Equal("Off", Get<a_Switcher>("Vibrate").varText.text);
+        Assert.Equal("Highest", Get<a_Switcher>("Sensitivity").varText.text);
+        Assert.Equal("City", Get<a_Switcher>("Backgrounds").varText.text);
+        Assert.Equal("On", Get<a_Switcher>("Flashlight").varText.text);
+        Assert.Equal("bg-City", Get<Image>("Background").sprite.name);
+        Assert.Equal(-1f, a_ConfBasicFunction.sensetivityFactor);
         Assert.DoesNotContain("vibrate", Run("click WeaponLeft", "wait 0.1",
             "down Grenade(Clone)", "up Grenade(Clone)", "wait 3.1"));
     }
@@ -192,28 +200,27 @@ public class PlayerTests : SceneTest
     [Fact]
     public void Reward_AcceptPlaysARewardedAd_AndRemovesTheButtonForGood()
     {
-        StartGame();
+        var prefs = Path.GetTempFileName();
 
-        var output = Run("click RewardButton", "wait 0.1", "click Accept", "wait 0.1");
+        var output = Play(prefs, AdGrants.Concat(new[] { "wait 0.1", "click RewardButton", "wait 0.1", "click Accept", "wait 0.1" }).ToArray());
 
         Assert.Contains("[unityads] show rewardedVideo", output);
         Assert.False(Exists("RewardButton"));
         Assert.False(Get<Transform>("RewardPanel(Clone)").gameObject.activeSelf);
-        Assert.Equal(1, PlayerPrefs.GetInt("RewardButton"));
+
+        Play(prefs, "wait 0.02");
+        Assert.False(Exists("RewardButton"));
     }
 
     [Fact]
-    public void Reward_UnlockedBefore_ButtonRemovedOnStart_DeclineOnlyCloses()
+    public void Reward_DeclineOnlyCloses()
     {
         StartGame();
+
         Run("click RewardButton", "wait 0.1", "click Decline", "wait 0.1");
+
         Assert.True(Exists("RewardButton"));
         Assert.False(Get<Transform>("RewardPanel(Clone)").gameObject.activeSelf);
-
-        Engine.Reset();
-        PlayerPrefs.SetInt("RewardButton", 1);
-        StartGame();
-        Assert.False(Exists("RewardButton"));
     }
 
     [Fact]

@@ -12,11 +12,11 @@ using Xunit;
 /// </summary>
 public abstract class SceneTest : IDisposable
 {
-    static readonly string[] AdPermissions =
+    protected static readonly string[] AdGrants = new[]
     {
         "ACCESS_NETWORK_STATE", "ACCESS_WIFI_STATE", "READ_PHONE_STATE", "INTERNET",
         "WRITE_EXTERNAL_STORAGE", "ACCESS_COARSE_LOCATION", "ACCESS_FINE_LOCATION"
-    };
+    }.Select(p => "grant android.permission." + p).ToArray();
 
     static SceneTest()
     {
@@ -33,9 +33,14 @@ public abstract class SceneTest : IDisposable
     protected SceneTest()
     {
         Engine.Reset();
+        FreshStatics();
+        Console.SetOut(output);
+    }
+
+    static void FreshStatics()
+    {
         a_ConfBasicFunction.sensetivityFactor = 0f;
         A_RemoteSettingsController.currentBundle = "0";
-        Console.SetOut(output);
     }
 
     public void Dispose()
@@ -56,7 +61,18 @@ public abstract class SceneTest : IDisposable
 
     protected void GrantAdPermissions()
     {
-        Run(AdPermissions.Select(p => "grant android.permission." + p).ToArray());
+        Run(AdGrants);
+    }
+
+    /// <summary>
+    /// One start of example/ with the device's PlayerPrefs file, the commands typed on its input;
+    /// the game's statics start fresh, as in a new process.
+    /// </summary>
+    protected string Play(string prefsFile, params string[] commands)
+    {
+        FreshStatics();
+        Console.SetIn(new StringReader(string.Join("\n", commands)));
+        return Capture(() => Program.Main(new[] { prefsFile }));
     }
 
     /// <summary>
