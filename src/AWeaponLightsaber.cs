@@ -64,22 +64,22 @@ public class AWeaponLightsaber : MonoBehaviour
 	{
 		
 		if (GetComponent<AWeaponController> ().IsActive) {
-			if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
-				AfterHitSilenceMaker (1, lowSensetivity / sensetivityFactor);
-				a_Source.PlayOneShot (lowSwings [Random.Range (0, lowSwings.Length)]);
-				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("try stronger");
-				A_Experience.IncreaseXp (1);
-			} else if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
-				AfterHitSilenceMaker (2, mediumSensetivity / sensetivityFactor);
-				a_Source.PlayOneShot (mediumSwings [Random.Range (0, mediumSwings.Length)]);
-				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("try stronger");
-			} else if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
+			if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
 				AfterHitSilenceMaker (3, hardSensetivity / sensetivityFactor);
 				a_Source.PlayOneShot (hardSwings [Random.Range (0, hardSwings.Length)]);
 				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().GotIt ();
 				Camera.main.GetComponent<a_ConfBasicFunction> ().FlashlightDisable ();
 				Camera.main.GetComponent<a_ConfBasicFunction> ().FlashlightEnable (0.1f);
 				Camera.main.GetComponent<a_ConfBasicFunction> ().DoVibrate (100L);
+			} else if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
+				AfterHitSilenceMaker (2, mediumSensetivity / sensetivityFactor);
+				a_Source.PlayOneShot (mediumSwings [Random.Range (0, mediumSwings.Length)]);
+				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("try stronger");
+			} else if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
+				AfterHitSilenceMaker (1, lowSensetivity / sensetivityFactor);
+				a_Source.PlayOneShot (lowSwings [Random.Range (0, lowSwings.Length)]);
+				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("try stronger");
+				A_Experience.IncreaseXp (1);
 			}
 		}
 	}

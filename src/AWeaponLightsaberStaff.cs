@@ -76,22 +76,22 @@ public class AWeaponLightsaberStaff : MonoBehaviour
 	{
 		
 		if (GetComponent<AWeaponController> ().IsActive) {
-			if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
-				AfterHitSilenceMaker (1, lowSensetivity / sensetivityFactor);
-				a_Source.PlayOneShot (lowSwings [Random.Range (0, lowSwings.Length)]);
-				A_Experience.IncreaseXp (1);
-				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("try stronger");
-			} else if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
-				AfterHitSilenceMaker (2, mediumSensetivity / sensetivityFactor);
-				a_Source.PlayOneShot (mediumSwings [Random.Range (0, mediumSwings.Length)]);
-				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("good, try stronger");
-			} else if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
+			if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
 				AfterHitSilenceMaker (3, hardSensetivity / sensetivityFactor);
 				a_Source.PlayOneShot (hardSwings [Random.Range (0, hardSwings.Length)]);
 				Camera.main.GetComponent<a_ConfBasicFunction> ().FlashlightDisable ();
 				Camera.main.GetComponent<a_ConfBasicFunction> ().FlashlightEnable (0.1f);
 				Camera.main.GetComponent<a_ConfBasicFunction> ().DoVibrate (100L);
 				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("very good, click to off");
+			} else if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
+				AfterHitSilenceMaker (2, mediumSensetivity / sensetivityFactor);
+				a_Source.PlayOneShot (mediumSwings [Random.Range (0, mediumSwings.Length)]);
+				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("good, try stronger");
+			} else if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
+				AfterHitSilenceMaker (1, lowSensetivity / sensetivityFactor);
+				a_Source.PlayOneShot (lowSwings [Random.Range (0, lowSwings.Length)]);
+				A_Experience.IncreaseXp (1);
+				Camera.main.GetComponent<GameController> ().tipsOfWeapons.GetComponent<TipsController> ().ShowTips ("try stronger");
 			}
 		}
 	}

@@ -93,23 +93,7 @@ public class AWeaponLightsaberTriple : MonoBehaviour {
     void Update() {
         if (GetComponent<AWeaponController>().IsActive) {
 
-            if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
-                AfterHitSilenceMaker(1, lowSensetivity / sensetivityFactor);
-                a_Source.PlayOneShot(lowSwings[Random.Range(0, lowSwings.Length)]);
-                // increase the experience level
-                A_Experience.IncreaseXp(1);
-                // show hint
-                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
-
-            } else
-		if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
-                AfterHitSilenceMaker(2, mediumSensetivity / sensetivityFactor);
-                a_Source.PlayOneShot(mediumSwings[Random.Range(0, mediumSwings.Length)]);
-
-                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
-
-            } else
-		if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
+            if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
                 AfterHitSilenceMaker(3, hardSensetivity / sensetivityFactor);
                 a_Source.PlayOneShot(hardSwings[Random.Range(0, hardSwings.Length)]);
 
@@ -118,6 +102,22 @@ public class AWeaponLightsaberTriple : MonoBehaviour {
                 Camera.main.GetComponent<a_ConfBasicFunction>().DoVibrate(100);
 
                 Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().GotIt();
+            } else
+		if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
+                AfterHitSilenceMaker(2, mediumSensetivity / sensetivityFactor);
+                a_Source.PlayOneShot(mediumSwings[Random.Range(0, mediumSwings.Length)]);
+
+                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
+
+            } else
+		if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
+                AfterHitSilenceMaker(1, lowSensetivity / sensetivityFactor);
+                a_Source.PlayOneShot(lowSwings[Random.Range(0, lowSwings.Length)]);
+                // increase the experience level
+                A_Experience.IncreaseXp(1);
+                // show hint
+                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
+
             }
         }
     }

@@ -64,17 +64,7 @@ public class AWeaponMelee : MonoBehaviour {
     #region SWINGS
     void Update () {
         if (GetComponent<AWeaponController>().IsActive) {
-            if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
-                AfterHitSilenceMaker(1, lowSensetivity / sensetivityFactor);
-                a_Source.PlayOneShot(lowSwings[Random.Range(0, lowSwings.Length)],1);
-                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
-            } else
-                if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
-                AfterHitSilenceMaker(2, mediumSensetivity / sensetivityFactor);
-                a_Source.PlayOneShot(mediumSwings[Random.Range(0, mediumSwings.Length)],1);
-                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
-            } else
-                if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
+            if (Input.acceleration.sqrMagnitude > hSens + a_ConfBasicFunction.sensetivityFactor) {
                 AfterHitSilenceMaker(3, hardSensetivity / sensetivityFactor);
                 a_Source.PlayOneShot(hardSwings[Random.Range(0, hardSwings.Length)],1);
 
@@ -83,6 +73,16 @@ public class AWeaponMelee : MonoBehaviour {
 
                 Camera.main.GetComponent<a_ConfBasicFunction>().DoVibrate(100);
                 Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().GotIt();
+            } else
+                if (Input.acceleration.sqrMagnitude > mSens + a_ConfBasicFunction.sensetivityFactor) {
+                AfterHitSilenceMaker(2, mediumSensetivity / sensetivityFactor);
+                a_Source.PlayOneShot(mediumSwings[Random.Range(0, mediumSwings.Length)],1);
+                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
+            } else
+                if (Input.acceleration.sqrMagnitude > lSens + a_ConfBasicFunction.sensetivityFactor) {
+                AfterHitSilenceMaker(1, lowSensetivity / sensetivityFactor);
+                a_Source.PlayOneShot(lowSwings[Random.Range(0, lowSwings.Length)],1);
+                Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().ShowTips("try stronger");
             }
         }
     }

@@ -60,7 +60,7 @@ public class AWeaponPlasmaRifle : MonoBehaviour {
 
     private IEnumerator Fire(int x) {
         // Define if our bullet is in flareUp state
-        bulletFlareUp = true;
+        bool bulletFlareUp = true;
 
         while (true) {
             // if it's flareUp state

@@ -167,7 +167,7 @@ public class A_Desintegration2dObj : MonoBehaviour
 
         if (isText == true)
         {
-            while (gameObject.GetComponent<Text>().color.a < 1f - step)
+            while (gameObject.GetComponent<Text>().color.a < 1f)
             {
                 gameObject.GetComponent<Text>().color = new Color(gameObject.GetComponent<Text>().color.r, gameObject.GetComponent<Text>().color.g, gameObject.GetComponent<Text>().color.b, gameObject.GetComponent<Text>().color.a + step);
                 yield return new WaitForSeconds(speed);

@@ -183,7 +183,7 @@ public class A_RemoteSettingsController : MonoBehaviour
         {
             remoteButtons[(remoteBtnsCount) - i - 1].title = PlayerPrefs.GetString(remoteKeys[0] + i, string.Empty);
             remoteButtons[(remoteBtnsCount) - i - 1].bundle = PlayerPrefs.GetString(remoteKeys[1] + i, string.Empty);
-            remoteButtons[(remoteBtnsCount) - i - 1].lightsaberHue = float.Parse(PlayerPrefs.GetString(remoteKeys[2] + i, "1"));
+            remoteButtons[(remoteBtnsCount) - i - 1].lightsaberHue = float.Parse(PlayerPrefs.GetString(remoteKeys[2] + i, "1"), System.Globalization.CultureInfo.InvariantCulture);
             remoteButtons[(remoteBtnsCount) - i - 1].objectName = PlayerPrefs.GetString(remoteKeys[3] + i, string.Empty);
         }
 

@@ -22,6 +22,7 @@ public class LightsaberSmall : MonoBehaviour
     {
         a_Source = GetComponent<AudioSource>();
         a_Source.playOnAwake = false;
+        currentHue = Blade.GetComponent<_2dxFX_HSV>();
     }
 
     public IEnumerator SaberOn()
@@ -48,9 +49,9 @@ public class LightsaberSmall : MonoBehaviour
         {
             StopAllCoroutines();
             StartCoroutine(SaberOff());
+            GetComponent<AudioSource>().Stop();
             a_Source.PlayOneShot(sndOff);
             GetComponent<AWeaponController>().IsActive = false;
-            GetComponent<AudioSource>().Stop();
         }
     }
 

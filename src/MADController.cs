@@ -425,7 +425,7 @@ public class MAdController : Module, IADManager
 		bool result = base.Initialization();
 
 		//  IMEI Numbers used for test
-		AndroidJavaObject engine = new AndroidJavaObject("android.telephony.TelephonyManager");
+		AndroidJavaObject engine = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
 		foreach (string testDevice_IMEI in testDevicesIMEIs)
 		{
 			// Any listed id equal to this device's id turns on test mode. An isTest already set in

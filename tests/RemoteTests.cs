@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,20 +9,31 @@ public class RemoteTests : SceneTest
     {
         StartGame(false);
         return Run("remote title0 Saber Duel", "remote bundle0 com.example.duel", "remote hue0 120", "remote object0 BannerSaber",
-            "remote title1 Blaster", "remote bundle1 com.example.blaster", "remote hue1 40", "remote object1 BannerBlaster", "wait 4");
+            "remote title1 Blaster", "remote bundle1 com.example.blaster", "remote hue1 40.5", "remote object1 BannerBlaster", "wait 4");
     }
 
     [Fact]
     public void RemoteSettings_PromoteTheFirstAppNeitherInstalledNorVisited()
     {
-        var output = StartWithTwoPromotedApps();
+        // The hue reads the same on a device whose locale writes numbers with a decimal comma.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        string output;
+        try
+        {
+            output = StartWithTwoPromotedApps();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         Assert.Contains("[anim] Banners: play CenterToLeft", output);
         Assert.Contains("[anim] Banners: play LeftToCenter", output);
         Assert.Equal("Blaster", Get<Text>("MoreGamesTitle").text);
         Assert.True(Get<Transform>("BannerBlaster").gameObject.activeSelf);
         Assert.False(Get<Transform>("BannerDefault").gameObject.activeSelf);
-        Assert.Equal(40f, Get<_2dxFX_HSV>("SmallBlade")._HueShift);
+        Assert.Equal(40.5f, Get<_2dxFX_HSV>("SmallBlade")._HueShift);
         Assert.Equal("https://play.google.com/store/apps/details?id=com.example.blaster", Get<A_MoreGames>("MoreGamesButton").link);
         Assert.True(Get<Text>("MoreGamesTips").gameObject.activeSelf);
     }

@@ -49,7 +49,10 @@ public class WeaponTests : SceneTest
         Assert.True(Get<AWeaponController>("Lightsaber(Clone)").IsActive);
         Assert.Equal("Do swing", Get<Text>("Tips").text);
 
-        var swing = Run("tilt 4 0 0", "wait 0.1", "tilt 0 0 0");
+        var swing = Run("tilt 4 0 0", "wait 0.02");
+        Assert.Contains("one-shot saber-hard", swing);
+        Assert.DoesNotContain("one-shot saber-low", swing);
+        swing += Run("wait 0.08", "tilt 0 0 0");
         Assert.Contains("one-shot saber-low", swing);
         Assert.Contains("one-shot saber-medium", swing);
         Assert.Contains("one-shot saber-hard", swing);
@@ -111,7 +114,10 @@ public class WeaponTests : SceneTest
         Assert.DoesNotContain("play staff-idle", right);
         Assert.Equal(1f, staff.RightBlade.fillAmount);
 
-        Assert.Contains("one-shot staff-hard", Run("tilt 4 0 0", "wait 0.1", "tilt 0 0 0"));
+        var swing = Run("tilt 4 0 0", "wait 0.02");
+        Assert.Contains("one-shot staff-hard", swing);
+        Assert.DoesNotContain("one-shot staff-low", swing);
+        Run("wait 0.08", "tilt 0 0 0");
 
         var leftOff = Run("click LeftButton", "wait 0.5");
         Assert.DoesNotContain("stop staff-idle", leftOff);
@@ -154,6 +160,9 @@ public class WeaponTests : SceneTest
         Assert.Contains("[device] flashlight on", Run("click PaletteLeftSwatch1", "wait 1.5"));
         Assert.Equal(1f, Get<Image>("Blade").fillAmount);
         Assert.Equal(1f, Get<Image>("SideRight").fillAmount);
+        var swing = Run("tilt 4 0 0", "wait 0.02", "tilt 0 0 0");
+        Assert.Contains("one-shot triple-hard", swing);
+        Assert.DoesNotContain("one-shot triple-low", swing);
 
         var off = Run("click PaletteLeftColorize", "wait 0.5");
         Assert.Contains("Blade: stop triple-idle", off);
@@ -172,7 +181,10 @@ public class WeaponTests : SceneTest
         Assert.Contains("Axe(Clone): play axe-idle (loop)", on);
         Assert.True(Get<Transform>("Axe(Clone)/Flames").gameObject.activeSelf);
 
-        var swing = Run("tilt 4 0 0", "wait 0.1");
+        var swing = Run("tilt 4 0 0", "wait 0.02");
+        Assert.Contains("one-shot axe-hard", swing);
+        Assert.DoesNotContain("one-shot axe-low", swing);
+        swing += Run("wait 0.08");
         Assert.Contains("one-shot axe-medium", swing);
         Assert.Contains("one-shot axe-hard", swing);
         Assert.Contains("[device] vibrate 100 ms", swing);

@@ -471,8 +471,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Android's Java side, answering the calls the scripts make: the device's id, and a launch
-    /// intent for the installed apps. Any other call throws, as a missing Java method would.
+    /// Android's Java side, answering the calls the scripts make: the device's id (from the
+    /// TelephonyManager that the activity gives; one made without a Context throws, as on Android),
+    /// and a launch intent for the installed apps. Any other call throws, as a missing Java method would.
     /// </summary>
     public class AndroidJavaObject
     {
@@ -480,6 +481,7 @@ namespace UnityEngine
         public static readonly HashSet<string> InstalledPackages = new HashSet<string>();
 
         readonly string className;
+        readonly object[] constructorArgs;
 
         static AndroidJavaObject()
         {
@@ -489,6 +491,7 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
+            constructorArgs = args;
         }
 
         internal static void ResetState()
@@ -500,8 +503,12 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             object result;
-            if (className == "android.telephony.TelephonyManager" && methodName == "getDeviceId")
+            if (className == "android.telephony.TelephonyManager" && methodName == "getDeviceId" && constructorArgs.Length == 0)
+                throw new Exception("java.lang.NullPointerException: TelephonyManager has no Context");
+            else if (className == "android.telephony.TelephonyManager" && methodName == "getDeviceId")
                 result = DeviceId;
+            else if (className == "android.app.Activity" && methodName == "getSystemService" && (string)args[0] == "phone")
+                result = new AndroidJavaObject("android.telephony.TelephonyManager", this);
             else if (className == "android.app.Activity" && methodName == "getPackageManager")
                 result = new AndroidJavaObject("android.content.pm.PackageManager");
             else if (className == "android.content.pm.PackageManager" && methodName == "getLaunchIntentForPackage")
