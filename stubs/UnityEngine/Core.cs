@@ -503,10 +503,8 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             object result;
-            if (className == "android.telephony.TelephonyManager" && methodName == "getDeviceId" && constructorArgs.Length == 0)
-                throw new Exception("java.lang.NullPointerException: TelephonyManager has no Context");
-            else if (className == "android.telephony.TelephonyManager" && methodName == "getDeviceId")
-                result = DeviceId;
+            if (className == "android.telephony.TelephonyManager" && methodName == "getDeviceId")
+                result = constructorArgs.Length > 0 ? DeviceId : throw new Exception("java.lang.NullPointerException: TelephonyManager has no Context");
             else if (className == "android.app.Activity" && methodName == "getSystemService" && (string)args[0] == "phone")
                 result = new AndroidJavaObject("android.telephony.TelephonyManager", this);
             else if (className == "android.app.Activity" && methodName == "getPackageManager")
