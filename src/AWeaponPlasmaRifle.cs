@@ -72,7 +72,7 @@ public class AWeaponPlasmaRifle : MonoBehaviour {
             } else {
                 bullets[x].GetComponent<_2dxFX_HSV>()._Alpha = bullets[x].GetComponent<_2dxFX_HSV>()._Alpha - bulletspeed * 0.1f;
                 if (bullets[x].GetComponent<_2dxFX_HSV>()._Alpha <= approximation) {
-                    bullets[x].GetComponent<_2dxFX_HSV>()._Alpha = bullets[x].GetComponent<_2dxFX_HSV>()._Alpha = 0;
+                    bullets[x].GetComponent<_2dxFX_HSV>()._Alpha = 0;
                     break;
                 }
             }

@@ -81,7 +81,7 @@ public class A_RemoteSettingsController : MonoBehaviour
 
     public void Off()
     {
-        gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
+        gameObject.transform.localScale = Vector3.zero;
         foreach (GameObject gObj in needToOff)
         {
             gObj.SetActive(false);
@@ -181,10 +181,10 @@ public class A_RemoteSettingsController : MonoBehaviour
         remoteButtons = new remoteButton[remoteBtnsCount];
         for (int i = 0; i < remoteBtnsCount; i++)
         {
-            remoteButtons[(remoteBtnsCount) - i - 1].title = PlayerPrefs.GetString(remoteKeys[0] + i, string.Empty);
-            remoteButtons[(remoteBtnsCount) - i - 1].bundle = PlayerPrefs.GetString(remoteKeys[1] + i, string.Empty);
-            remoteButtons[(remoteBtnsCount) - i - 1].lightsaberHue = float.Parse(PlayerPrefs.GetString(remoteKeys[2] + i, "1"), System.Globalization.CultureInfo.InvariantCulture);
-            remoteButtons[(remoteBtnsCount) - i - 1].objectName = PlayerPrefs.GetString(remoteKeys[3] + i, string.Empty);
+            remoteButtons[remoteBtnsCount - i - 1].title = PlayerPrefs.GetString(remoteKeys[0] + i, string.Empty);
+            remoteButtons[remoteBtnsCount - i - 1].bundle = PlayerPrefs.GetString(remoteKeys[1] + i, string.Empty);
+            remoteButtons[remoteBtnsCount - i - 1].lightsaberHue = float.Parse(PlayerPrefs.GetString(remoteKeys[2] + i, "1"), System.Globalization.CultureInfo.InvariantCulture);
+            remoteButtons[remoteBtnsCount - i - 1].objectName = PlayerPrefs.GetString(remoteKeys[3] + i, string.Empty);
         }
 
     }

@@ -99,7 +99,7 @@ public class A_Rifle : MonoBehaviour {
         var fxSpawnededObj = fxSpawnedObjs[Random.Range(0, fxSpawnedObjs.Length)];
 
         //Instantiate the FX stuff
-        GameObject fx = (GameObject)Instantiate(fxSpawnededObj, fxSpawnededObj.transform.parent);
+        GameObject fx = Instantiate(fxSpawnededObj, fxSpawnededObj.transform.parent);
         fx.SetActive(true);
 
         // Fire Up

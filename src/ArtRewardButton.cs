@@ -13,7 +13,7 @@ public class ArtRewardButton : MonoBehaviour {
     public void CreateTheRewardPanel()
     {
         var rallyPanel = Instantiate(rewardPanel,Vector3.zero,Quaternion.identity,transform.parent);       
-        rallyPanel.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        rallyPanel.GetComponent<RectTransform>().localPosition = Vector3.zero;
         rallyPanel.SetActive(true);
         ArtRewardBanner.currentRewardButton = gameObject;
     }
