@@ -10,7 +10,7 @@ namespace DockStation
     public class Dock : MonoBehaviour
     {
         #region Singleton
-        static Dock init;
+        static Dock instance;
         #endregion
 
         #region variables
@@ -22,18 +22,18 @@ namespace DockStation
         // Registrate the module in the dock station.
         public static void RegistrateModule(Module module)
         {
-            if (init.lstModules.Contains(module))
+            if (instance.lstModules.Contains(module))
             {
                 Debug.LogError("Module " + module.Name + " is alredy registered!");
                 return;
             }
-            init.lstModules.Add(module);
+            instance.lstModules.Add(module);
         }
 
         // Check the presence of the module of the type being checked within the docking station.
         public static bool CheckModuleOnBoard(Type moduleType)
         {
-            foreach (var item in init.lstModules)
+            foreach (var item in instance.lstModules)
             {
                 if (item.GetType() == moduleType)
                     return true;
@@ -44,21 +44,21 @@ namespace DockStation
         // Checks the module with the required interface for existence.
         public static bool CheckModuleWithInterfaceOnBoard(Type interfaceType)
         {
-            return init.dicModulesInterfaces.ContainsKey(interfaceType);
+            return instance.dicModulesInterfaces.ContainsKey(interfaceType);
         }
         #endregion
 
         #region behaviour
         private void Awake()
         {
-            if (init != null && init != this)
+            if (instance != null && instance != this)
             {
                 Destroy(gameObject);
                 return;
             }
             else
                 // инициализация единственного экземпляра общего менеджера
-                init = this;
+                instance = this;
             DontDestroyOnLoad(gameObject);
 
             InitializeDock();
@@ -131,7 +131,7 @@ namespace DockStation
         public static T GetModule<T>()
         {
             T module = default(T);
-            foreach (var item in init.lstModules)
+            foreach (var item in instance.lstModules)
             {
                 if (item.GetType() == typeof(T))
                 {
@@ -150,7 +150,7 @@ namespace DockStation
         public static object GetModule(Type moduleType)
         {
             object module = null;
-            foreach (var item in init.lstModules)
+            foreach (var item in instance.lstModules)
             {
                 if (item.GetType() == moduleType)
                 {
@@ -171,11 +171,11 @@ namespace DockStation
             Debug.Log(module.GetType().Name + " is registered.", module);
             foreach (var itemInterfaceType in interfacesTypes)
             {
-                if (!init.dicModulesInterfaces.ContainsKey(itemInterfaceType))
+                if (!instance.dicModulesInterfaces.ContainsKey(itemInterfaceType))
                 {
-                    init.dicModulesInterfaces.Add(itemInterfaceType, new List<Module>());
+                    instance.dicModulesInterfaces.Add(itemInterfaceType, new List<Module>());
                 }
-                init.dicModulesInterfaces[itemInterfaceType].Add(module);
+                instance.dicModulesInterfaces[itemInterfaceType].Add(module);
             }
         }
 
@@ -232,9 +232,9 @@ namespace DockStation
         public static List<Module> GetListModulesWithInterface<T>()
         {
             List<Module> lstModules = new List<Module>();
-            if (init.dicModulesInterfaces.ContainsKey(typeof(T)))
+            if (instance.dicModulesInterfaces.ContainsKey(typeof(T)))
             {
-                lstModules = init.dicModulesInterfaces[typeof(T)];
+                lstModules = instance.dicModulesInterfaces[typeof(T)];
             }
 
             return lstModules;
