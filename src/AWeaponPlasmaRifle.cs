@@ -21,7 +21,7 @@ public class AWeaponPlasmaRifle : MonoBehaviour {
 
     public bool bulletFlareUp;
 
-    private float tempFloat;
+    private float lastShotTime;
     public float approximation;
 
     public int curretnBulletNumber;
@@ -39,7 +39,7 @@ public class AWeaponPlasmaRifle : MonoBehaviour {
         GetComponent<AudioSource>().Play();
 
        while(true) {
-            tempFloat = Time.time;
+            lastShotTime = Time.time;
 
             StartCoroutine(Fire(curretnBulletNumber));
             //Increase the number of current bullet
@@ -81,7 +81,7 @@ public class AWeaponPlasmaRifle : MonoBehaviour {
     }
 
     public void WeaponFire() {
-        tempFloat = Time.time;
+        lastShotTime = Time.time;
 
         // we want to play sound
         GetComponent<AudioSource>().PlayOneShot(shots[Random.Range(0, shots.Length)]);
@@ -105,7 +105,7 @@ public class AWeaponPlasmaRifle : MonoBehaviour {
 
 
         // Disable short push
-        if (Time.time - tempFloat > fireSpeed) {
+        if (Time.time - lastShotTime > fireSpeed) {
             if (auto) {
                 StopCoroutine("FireAuto");
                 StartCoroutine("FireAuto");

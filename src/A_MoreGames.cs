@@ -8,16 +8,16 @@ public class A_MoreGames : MonoBehaviour
     public bool smoothChange;
     public float appearInTime = 1f;
     public Text tips;
-    string tempTxt;
+    string nextTitle;
 
     public void ChangeTitle(string txt)
     {
         if (btnTitle.text != txt)
         {
-            tempTxt = txt;
+            nextTitle = txt;
             if (smoothChange == false)
             {
-                btnTitle.text = tempTxt;
+                btnTitle.text = nextTitle;
             }
             else
             {
@@ -35,7 +35,7 @@ public class A_MoreGames : MonoBehaviour
 
     public void AppearTitle()
     {
-        btnTitle.text = tempTxt;
+        btnTitle.text = nextTitle;
         btnTitle.GetComponent<A_Desintegration2dObj>().DefaultAppear();
     }
 

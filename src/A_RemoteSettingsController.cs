@@ -29,7 +29,7 @@ public class A_RemoteSettingsController : MonoBehaviour
     string mgDefaultLink;
     string mgDefaultTitle;
     _2dxFX_HSV lsHueDefault;
-    string tempStr;
+    string nextObjectName;
 
     bool bannerWasShown;
 
@@ -60,7 +60,7 @@ public class A_RemoteSettingsController : MonoBehaviour
     {
         ls.StopAllCoroutines();
         currentObject.SetActive(false);
-        currentObject = currentObject.transform.parent.Find(tempStr).gameObject;
+        currentObject = currentObject.transform.parent.Find(nextObjectName).gameObject;
         currentObject.SetActive(true);
         currentObject.transform.parent.GetComponent<Animation>().Play("LeftToCenter");
     }
@@ -70,7 +70,7 @@ public class A_RemoteSettingsController : MonoBehaviour
         if (mgDefaultTitle != mgButton.btnTitle.text)
         {
             currentObject.transform.parent.GetComponent<Animation>().Play("CenterToLeft");
-            tempStr = mgDefaultObject;
+            nextObjectName = mgDefaultObject;
             Invoke("SwitchBanner", 1.5f);
             mgButton.ChangeTitle(mgDefaultTitle);
             mgButton.link = mgDefaultLink;
@@ -139,7 +139,7 @@ public class A_RemoteSettingsController : MonoBehaviour
         if (item.title != mgButton.btnTitle.text)
         {
             currentObject.transform.parent.GetComponent<Animation>().Play("CenterToLeft");
-            tempStr = item.objectName;
+            nextObjectName = item.objectName;
             Invoke("SwitchBanner", 1f);
             mgButton.tips.gameObject.SetActive(true);
             mgButton.ChangeTitle(item.title);

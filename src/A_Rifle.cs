@@ -96,10 +96,10 @@ public class A_Rifle : MonoBehaviour {
         Camera.main.GetComponent<GameController>().tipsOfWeapons.GetComponent<TipsController>().GotIt();
 
         // get the exact fx object which need to spawn
-        var fxSpawnededObj = fxSpawnedObjs[Random.Range(0, fxSpawnedObjs.Length)];
+        var fxSpawnedObj = fxSpawnedObjs[Random.Range(0, fxSpawnedObjs.Length)];
 
         //Instantiate the FX stuff
-        GameObject fx = Instantiate(fxSpawnededObj, fxSpawnededObj.transform.parent);
+        GameObject fx = Instantiate(fxSpawnedObj, fxSpawnedObj.transform.parent);
         fx.SetActive(true);
 
         // Fire Up

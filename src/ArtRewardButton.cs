@@ -12,9 +12,9 @@ public class ArtRewardButton : MonoBehaviour {
 	
     public void CreateTheRewardPanel()
     {
-        var rallyPanel = Instantiate(rewardPanel,Vector3.zero,Quaternion.identity,transform.parent);       
-        rallyPanel.GetComponent<RectTransform>().localPosition = Vector3.zero;
-        rallyPanel.SetActive(true);
+        var panel = Instantiate(rewardPanel,Vector3.zero,Quaternion.identity,transform.parent);       
+        panel.GetComponent<RectTransform>().localPosition = Vector3.zero;
+        panel.SetActive(true);
         ArtRewardBanner.currentRewardButton = gameObject;
     }
 }

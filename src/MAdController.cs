@@ -425,12 +425,12 @@ public class MAdController : Module, IADManager
 		bool result = base.Initialization();
 
 		//  IMEI Numbers used for test
-		AndroidJavaObject engine = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
+		AndroidJavaObject telephonyManager = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
 		foreach (string testDevice_IMEI in testDevicesIMEIs)
 		{
 			// Any listed id equal to this device's id turns on test mode. An isTest already set in
 			// the Inspector stays true either way.
-			if (testDevice_IMEI == engine.Call<string>("getDeviceId"))
+			if (testDevice_IMEI == telephonyManager.Call<string>("getDeviceId"))
 			{
 				isTest = true;
 				break;

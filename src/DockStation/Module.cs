@@ -132,9 +132,9 @@ namespace DockStation
                 Debug.Log(string.Format("[DebugMode] " + Name + ": " + msg, args), gameObject);
         }
 
-        protected void RegisterInterfaces(params Type[] inerfacesTypes)
+        protected void RegisterInterfaces(params Type[] interfacesTypes)
         {
-            Dock.RegistrateInterfaces(inerfacesTypes, this);
+            Dock.RegistrateInterfaces(interfacesTypes, this);
         }
 
         protected T GetModuleWithInterface<T>(string moduleName = "")
